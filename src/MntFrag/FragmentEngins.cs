@@ -1,0 +1,43 @@
+using Android.Content;
+using Android.OS;
+using Android.Views;
+using AndroidX.Fragment.App;
+using Android.Widget;
+using Xamarin.Essentials;
+using System.Json;
+
+namespace Volcan.MntFrag
+{
+	public class FragmentEngins : Fragment
+	{
+		private Maintenance mMaintenance;
+
+		public FragmentEngins(Maintenance maintenance) : base()
+		{
+			mMaintenance = maintenance;
+		}
+
+
+		public override void OnCreate(Bundle savedInstanceState)
+		{
+			base.OnCreate(savedInstanceState);
+		}
+
+
+		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+		{
+			View view = inflater.Inflate(Resource.Layout.mnt_engin, container, false);
+
+			// A null engins field becomes an empty string before parsing, and System.Json throws
+			// on empty input.
+			JsonValue vehicles = JsonValue.Parse(mMaintenance.engins != null ? mMaintenance.engins : "");
+
+			view.FindViewById<ListView>(Resource.Id.mnt_engin_listview).Adapter = new listeEnginAdapter(Android.App.Application.Context, vehicles);
+
+			return view;
+		}
+
+
+
+	}
+}
