@@ -3,21 +3,15 @@ using System.Collections.Generic;
 using Android.App;
 using Android.Content;
 using Android.OS;
-using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using AndroidX.Fragment.App;
 using Volcan.Objets;
 
-using Android.Locations;
-using Com.Google.Android.Gms.Maps;
-using Com.Google.Android.Gms.Maps.Model;
 
 using Android.Graphics;
-using Android.Graphics.Drawables;
 
 using System.Json;
-using Android.Util;
 
 namespace Volcan
 {

@@ -1,15 +1,10 @@
 using System;
 using System.Json;
 using Android.Content;
-using Android.Database;
-using Android.Gms.Maps;
-using Android.Gms.Maps.Model;
 using Android.OS;
 using Android.Provider;
 using Android.Widget;
 using Android.Views;
-using AndroidX.AppCompat.Widget;
-using Android.Locations;
 using AndroidX.Fragment.App;
 
 namespace Volcan.IntFrag

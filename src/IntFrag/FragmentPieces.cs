@@ -87,10 +87,11 @@ namespace Volcan.IntFrag
 			LayoutInflater layoutInflater = (LayoutInflater)Context.GetSystemService(Android.Content.Context.LayoutInflaterService);
 			View view = layoutInflater.Inflate(Resource.Layout.int_pieces_edit, null, false);
 
-			view.FindViewById<TextView>(Resource.Id.intpiece_edit_piece).Text = pieces[e.Position]["name"];
-			// This reads "Unit" with a capital U, while lines added here store their unit under
-			// "part" then "unit". Both shapes can sit in the same array.
-			view.FindViewById<TextView>(Resource.Id.intpiece_edit_unit).Text = pieces[e.Position]["Unit"]["name"];
+			// Lines of the work hold name and "Unit" at the top, lines added here hold them under
+			// "part" with "unit". Both shapes can sit in the same array.
+			JsonValue piece = pieces[e.Position].ContainsKey("part") ? pieces[e.Position]["part"] : pieces[e.Position];
+			view.FindViewById<TextView>(Resource.Id.intpiece_edit_piece).Text = piece["name"];
+			view.FindViewById<TextView>(Resource.Id.intpiece_edit_unit).Text = piece[piece.ContainsKey("Unit") ? "Unit" : "unit"]["name"];
 
 			quantiteET=view.FindViewById<EditText>(Resource.Id.intpiece_edit_qty);
 			quantiteET.Text = pieces[e.Position]["quantity"];

@@ -28,9 +28,7 @@ namespace Volcan.MntFrag
 		{
 			View view = inflater.Inflate(Resource.Layout.mnt_engin, container, false);
 
-			// A null engins field becomes an empty string before parsing, and System.Json throws
-			// on empty input.
-			JsonValue vehicles = JsonValue.Parse(mMaintenance.engins != null ? mMaintenance.engins : "");
+			JsonValue vehicles = JsonValue.Parse(mMaintenance.engins != null ? mMaintenance.engins : "[]");
 
 			view.FindViewById<ListView>(Resource.Id.mnt_engin_listview).Adapter = new listeEnginAdapter(Android.App.Application.Context, vehicles);
 

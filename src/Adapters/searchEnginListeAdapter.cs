@@ -1,0 +1,21 @@
+using System;
+using Android.Content;
+
+namespace Volcan
+{
+    /// <summary>
+    /// Engins whose code, name or plate contains the text, with distance and direction once known.
+    /// </summary>
+    public class searchEnginListeAdapter : listeRowAdapter<Engin>
+    {
+        public searchEnginListeAdapter(Context context, string text) : base(context, new Engin().GetListe().FindAll(e => Contains(e.code, text) || Contains(e.name, text) || Contains(e.plate_number, text))) { }
+
+        private static bool Contains(string value, string text) => (value ?? "").Contains(text ?? "", StringComparison.OrdinalIgnoreCase);
+
+        protected override long Id(Engin item) => item.id;
+
+        protected override string Title(Engin item) => item.code + " - " + item.name;
+
+        protected override string Detail(Engin item) => item.plate_number + (item.distance > 0 ? string.Format(" - {0:0.0} km, {1}°", item.distance, item.fleche) : "");
+    }
+}
