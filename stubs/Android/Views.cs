@@ -21,7 +21,7 @@ namespace Android.Views
 		public ViewGroup Parent { get; internal set; }
 		public event EventHandler Click;
 		internal bool Clickable => Click != null;
-		internal void DoClick() => Click?.Invoke(this, EventArgs.Empty);
+		internal void DoClick() { if (Enabled) Click?.Invoke(this, EventArgs.Empty); }
 		public T FindViewById<T>(int id) where T : View => (T)Find(id);
 		internal virtual View Find(int id) => Id == id ? this : null;
 	}
