@@ -87,13 +87,13 @@ namespace Volcan
         }
 
         /// <summary>
-        /// Each fragment keeps its own copy of the intervention: all of them reload it before the
-        /// user acts, so that no section saves over what another one has saved.
+        /// Each fragment keeps its own copy of the intervention and changes it in its dialogs: when
+        /// the last dialog closes, all of them reload it, so that no section saves over another.
         /// </summary>
-        public override void OnUserInteraction()
+        public override void OnWindowFocusChanged(bool hasFocus)
         {
-            base.OnUserInteraction();
-            updateView();
+            base.OnWindowFocusChanged(hasFocus);
+            if (hasFocus) updateView();
         }
 
         private void updateView()

@@ -31,7 +31,7 @@ namespace Android.App
 		protected virtual void OnCreate(Bundle savedInstanceState) { }
 		protected virtual void OnResume() { }
 		public virtual void OnBackPressed() => Finish();
-		public virtual void OnUserInteraction() { }
+		public virtual void OnWindowFocusChanged(bool hasFocus) { }
 		public void Finish() => Host.Current.Close(this);
 		public T FindViewById<T>(int id) where T : View => root.FindViewById<T>(id);
 
@@ -58,7 +58,10 @@ namespace Android.App
 		internal Context owner;
 		internal (string text, EventHandler<DialogClickEventArgs> h)[] buttons = new (string, EventHandler<DialogClickEventArgs>)[3];
 
-		public void Dismiss() => Host.Current.dialogs.Remove(this);
+		public void Dismiss()
+		{
+			if (Host.Current.dialogs.Remove(this) && Host.Current.dialogs.Count == 0) Host.Current.Top?.OnWindowFocusChanged(true);
+		}
 
 		public class Builder : Java.Lang.Object
 		{

@@ -114,24 +114,18 @@ namespace StandIn
 
 		public void Gps(double lat, double lng) => loc = new Location(lat, lng);
 
-		void User(Action a) => Do(() =>
-		{
-			if (dialogs.Count == 0) Top?.OnUserInteraction();
-			a();
-		});
-
-		public void Tap(int n) => User(Target(n).tap ?? throw new InvalidOperationException(n + " cannot be tapped"));
+		public void Tap(int n) => Do(Target(n).tap ?? throw new InvalidOperationException(n + " cannot be tapped"));
 
 		public void Type(int n, string text)
 		{
 			var y = Target(n).type ?? throw new InvalidOperationException(n + " cannot be typed into");
-			User(() => y(text));
+			Do(() => y(text));
 		}
 
-		public void Back() => User(() =>
+		public void Back() => Do(() =>
 		{
 			if (dialogs.Count == 0) Top?.OnBackPressed();
-			else if (dialogs[^1].cancelable) dialogs.RemoveAt(dialogs.Count - 1);
+			else if (dialogs[^1].cancelable) dialogs[^1].Dismiss();
 		});
 
 		(Action tap, Action<string> type) Target(int n)
