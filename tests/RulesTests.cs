@@ -150,7 +150,7 @@ namespace Volcan.Tests
         }
 
         [Fact]
-        public void Sign_in_is_refused_with_a_wrong_password_or_an_unreachable_server()
+        public async Task Sign_in_is_refused_with_a_wrong_password_or_an_unreachable_server()
         {
             using var device = new Device(signIn: false);
             device.SignIn("demo", "faux");
@@ -160,7 +160,7 @@ namespace Volcan.Tests
             Params parametres = new Params();
             parametres.server = "localhost:1";
             parametres.Save();
-            Assert.False(new Synchro().GetUserDataAsync().Result);
+            Assert.False(await new Synchro().GetUserDataAsync());
             Assert.Equal("Paramêtres de connexion incorrects", new Params().error);
         }
 
@@ -182,7 +182,7 @@ namespace Volcan.Tests
             Assert.Equal(4, ServerApp.Store.Photos.Count(p => p.intervention_id == (int)pushed["id"]));
             Assert.Equal(4, ServerApp.Store.Photos.Count);
             Assert.Null(Saved(103));
-            Assert.Equal(1, new Photo().GetListe(Saved(101).id, "AV").Count);
+            Assert.Single(new Photo().GetListe(Saved(101).id, "AV"));
             Assert.Empty(new Photo().GetSynchro());
             Assert.DoesNotContain("Curage", device.Screen());
         }
