@@ -1,4 +1,3 @@
-using System;
 using Android.Content;
 
 namespace Volcan
@@ -8,9 +7,7 @@ namespace Volcan
     /// </summary>
     public class searchEnginListeAdapter : listeRowAdapter<Engin>
     {
-        public searchEnginListeAdapter(Context context, string text) : base(context, new Engin().GetListe().FindAll(e => Contains(e.code, text) || Contains(e.name, text) || Contains(e.plate_number, text))) { }
-
-        private static bool Contains(string value, string text) => (value ?? "").Contains(text ?? "", StringComparison.OrdinalIgnoreCase);
+        public searchEnginListeAdapter(Context context, string text) : base(context, new Engin().GetListe().FindAll(e => Db.Has(e.code, text) || Db.Has(e.name, text) || Db.Has(e.plate_number, text))) { }
 
         protected override long Id(Engin item) => item.id;
 

@@ -18,12 +18,6 @@ namespace Volcan
 		public void Save() => Db.Save(this);
 		public List<Categorie> GetListe() => Db.All<Categorie>();
 
-		public List<int> GetChildsDeep()
-		{
-			var all = GetListe();
-			var ids = new List<int> { id };
-			for (int i = 0; i < ids.Count; i++) ids.AddRange(all.Where(c => c.parent_id == ids[i]).Select(c => c.id));
-			return ids;
-		}
+		public List<int> GetChildsDeep() => Db.ChildsDeep(id, GetListe().Select(c => (c.id, c.parent_id)));
 	}
 }

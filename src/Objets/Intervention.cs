@@ -40,11 +40,7 @@ namespace Volcan
 
 		public void Delete() => Db.Delete(this);
 
-		public void Save()
-		{
-			using var c = Db.Open<Intervention>();
-			if (id == 0) c.Insert(this); else c.Update(this);
-		}
+		public void Save() => Db.InsertOrUpdate(this, id);
 
 		public List<Intervention> GetListe()
 		{

@@ -18,11 +18,7 @@ namespace Volcan
 
 		public void Delete() => Db.Delete(this);
 
-		public void Save()
-		{
-			using var c = Db.Open<Photo>();
-			if (id == 0) c.Insert(this); else c.Update(this);
-		}
+		public void Save() => Db.InsertOrUpdate(this, id);
 
 		public List<Photo> GetListe(int intervention_id, string type)
 		{

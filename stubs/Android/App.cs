@@ -27,7 +27,6 @@ namespace Android.App
 		internal readonly ViewGroup root = new();
 		public Activity() => root.Context = this;
 		public Intent Intent { get; set; }
-		public string Title { get; set; }
 		protected virtual void OnCreate(Bundle savedInstanceState) { }
 		protected virtual void OnResume() { }
 		public virtual void OnBackPressed() => Finish();

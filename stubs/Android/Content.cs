@@ -16,8 +16,6 @@ namespace Android.OS
 		readonly Dictionary<string, object> d = new();
 		public void PutInt(string key, int value) => d[key] = value;
 		public int GetInt(string key, int defaultValue) => d.TryGetValue(key, out var v) ? (int)v : defaultValue;
-		public void PutString(string key, string value) => d[key] = value;
-		public string GetString(string key) => d.GetValueOrDefault(key) as string;
 	}
 
 	public enum BuildVersionCodes { O = 26, Q = 29 }
@@ -135,12 +133,9 @@ namespace Android.Content
 		}
 
 		public Intent PutExtra(string name, int value) => P(name, value);
-		public Intent PutExtra(string name, string value) => P(name, value);
 		public Intent PutExtra(string name, double value) => P(name, value);
-		public Intent PutExtra(string name, bool value) => P(name, value);
 		public Intent PutExtra(string name, Android.Net.Uri value) => P(name, value);
 		public int GetIntExtra(string name, int defaultValue) => x.TryGetValue(name, out var v) ? (int)v : defaultValue;
-		public string GetStringExtra(string name) => x.GetValueOrDefault(name) as string;
 		public Intent AddFlags(ActivityFlags flags) => this;
 	}
 
@@ -171,7 +166,6 @@ namespace Android.Net
 		readonly string s;
 		internal string file;
 		internal Uri(string s) => this.s = s;
-		public static Uri Parse(string uriString) => new(uriString);
 		public override string ToString() => s;
 	}
 }

@@ -140,7 +140,7 @@ namespace StandIn
 			targets = new();
 			if (Top != null)
 			{
-				Line(0, "Activity: " + Top.GetType().Name + Quote(Top.Title));
+				Line(0, "Activity: " + Top.GetType().Name);
 				mute = dialogs.Count > 0;
 				Walk(Top.root, 0);
 				mute = false;

@@ -12,7 +12,7 @@ namespace Java.Lang
 
 	public sealed class Boolean : Object
 	{
-		public static readonly Boolean True = new(), False = new();
+		public static readonly Boolean True = new();
 	}
 
 	public class SecurityException : System.Exception

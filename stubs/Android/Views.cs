@@ -18,7 +18,6 @@ namespace Android.Views
 		public ViewStates Visibility { get; set; }
 		public bool Enabled { get; set; } = true;
 		public Context Context { get; internal set; }
-		public ViewGroup Parent { get; internal set; }
 		public event EventHandler Click;
 		internal bool Clickable => Click != null;
 		internal void DoClick() { if (Enabled) Click?.Invoke(this, EventArgs.Empty); }
@@ -29,15 +28,9 @@ namespace Android.Views
 	public class ViewGroup : View
 	{
 		internal readonly List<View> kids = new();
-		public int ChildCount => kids.Count;
-		public View GetChildAt(int index) => kids[index];
 		public void RemoveAllViews() => kids.Clear();
 
-		public void AddView(View child)
-		{
-			kids.Add(child);
-			child.Parent = this;
-		}
+		public void AddView(View child) => kids.Add(child);
 
 		internal override View Find(int id) => base.Find(id) ?? kids.Select(k => k.Find(id)).FirstOrDefault(v => v != null);
 	}

@@ -55,13 +55,6 @@ namespace Android.Widget
 		public abstract Java.Lang.Object GetItem(int position);
 		public abstract long GetItemId(int position);
 		public abstract View GetView(int position, View convertView, ViewGroup parent);
-		public virtual void NotifyDataSetChanged() { }
-	}
-
-	public abstract class BaseAdapter<T> : BaseAdapter
-	{
-		public abstract T this[int position] { get; }
-		public override Java.Lang.Object GetItem(int position) => null;
 	}
 
 	public interface IExpandableListAdapter { }
@@ -131,7 +124,6 @@ namespace Android.Widget
 		public event EventHandler<ItemSelectedEventArgs> ItemSelected;
 		public int SelectedItemPosition { get; private set; } = -1;
 		public long SelectedItemId => SelectedItemPosition < 0 ? -1 : a.GetItemId(SelectedItemPosition);
-		public void SetSelection(int position) => Select(position);
 
 		internal override void Changed()
 		{
