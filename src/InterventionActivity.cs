@@ -47,23 +47,38 @@ namespace Volcan
             }
             int_id = intervention.id;
 
-            fragmentIntervention = new FragmentIntervention(int_id);
-            fragmentPhotosAv = new FragmentPhotos(int_id, "AV");
-            fragmentPrestations = new FragmentPrestations(int_id);
-            fragmentEngins = new FragmentEngins(int_id);
-            fragmentEquipe = new FragmentEquipe(int_id);
-            fragmentPieces = new FragmentPieces(int_id);
-            fragmentPhotosAp = new FragmentPhotos(int_id, "AP");
+            if (savedInstanceState == null)
+            {
+                fragmentIntervention = new FragmentIntervention(int_id);
+                fragmentPhotosAv = new FragmentPhotos(int_id, "AV");
+                fragmentPrestations = new FragmentPrestations(int_id);
+                fragmentEngins = new FragmentEngins(int_id);
+                fragmentEquipe = new FragmentEquipe(int_id);
+                fragmentPieces = new FragmentPieces(int_id);
+                fragmentPhotosAp = new FragmentPhotos(int_id, "AP");
 
-            SupportFragmentManager.BeginTransaction()
-                .Add(Resource.Id.int_intervention, fragmentIntervention)
-                .Add(Resource.Id.int_photos_av, fragmentPhotosAv)
-                .Add(Resource.Id.int_prestations, fragmentPrestations)
-                .Add(Resource.Id.int_engins, fragmentEngins)
-                .Add(Resource.Id.int_equipe, fragmentEquipe)
-                .Add(Resource.Id.int_pieces, fragmentPieces)
-                .Add(Resource.Id.int_photos_ap, fragmentPhotosAp)
-                .Commit();
+                SupportFragmentManager.BeginTransaction()
+                    .Add(Resource.Id.int_intervention, fragmentIntervention)
+                    .Add(Resource.Id.int_photos_av, fragmentPhotosAv)
+                    .Add(Resource.Id.int_prestations, fragmentPrestations)
+                    .Add(Resource.Id.int_engins, fragmentEngins)
+                    .Add(Resource.Id.int_equipe, fragmentEquipe)
+                    .Add(Resource.Id.int_pieces, fragmentPieces)
+                    .Add(Resource.Id.int_photos_ap, fragmentPhotosAp)
+                    .Commit();
+            }
+            else
+            {
+                // Re-created (turned, or restored after the process was killed): the system has
+                // already made the fragments again from their arguments.
+                fragmentIntervention = (FragmentIntervention)SupportFragmentManager.FindFragmentById(Resource.Id.int_intervention);
+                fragmentPhotosAv = (FragmentPhotos)SupportFragmentManager.FindFragmentById(Resource.Id.int_photos_av);
+                fragmentPrestations = (FragmentPrestations)SupportFragmentManager.FindFragmentById(Resource.Id.int_prestations);
+                fragmentEngins = (FragmentEngins)SupportFragmentManager.FindFragmentById(Resource.Id.int_engins);
+                fragmentEquipe = (FragmentEquipe)SupportFragmentManager.FindFragmentById(Resource.Id.int_equipe);
+                fragmentPieces = (FragmentPieces)SupportFragmentManager.FindFragmentById(Resource.Id.int_pieces);
+                fragmentPhotosAp = (FragmentPhotos)SupportFragmentManager.FindFragmentById(Resource.Id.int_photos_ap);
+            }
 
             FindViewById<Button>(Resource.Id.btnDemarrer).Click += Demarrer_Click;
             FindViewById<Button>(Resource.Id.btnPosition).Click += Position_Click;

@@ -23,14 +23,27 @@ namespace Volcan
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.activity_main);
 
-            fragmentActivites = new FragmentListeActivites();
-            fragmentTravaux = new FragmentListeTravaux { Arguments = new Bundle() };
+            if (savedInstanceState == null)
+            {
+                fragmentActivites = new FragmentListeActivites();
+                fragmentTravaux = new FragmentListeTravaux { Arguments = new Bundle() };
 
-            SupportFragmentManager.BeginTransaction()
-                .Add(Resource.Id.fragment_container, fragmentActivites).Hide(fragmentActivites)
-                .Add(Resource.Id.fragment_container, fragmentTravaux).Hide(fragmentTravaux)
-                .Commit();
-            showFragment(fragmentActivites);
+                SupportFragmentManager.BeginTransaction()
+                    .Add(Resource.Id.fragment_container, fragmentActivites, "activites").Hide(fragmentActivites)
+                    .Add(Resource.Id.fragment_container, fragmentTravaux, "travaux").Hide(fragmentTravaux)
+                    .Commit();
+                showFragment(fragmentActivites);
+            }
+            else
+            {
+                // Re-created: the system has already made both lists again. The one that was shown
+                // is hidden and shown again, so that it reloads.
+                fragmentActivites = (FragmentListeActivites)SupportFragmentManager.FindFragmentByTag("activites");
+                fragmentTravaux = (FragmentListeTravaux)SupportFragmentManager.FindFragmentByTag("travaux");
+                AndroidX.Fragment.App.Fragment montre = fragmentTravaux.IsHidden ? fragmentActivites : fragmentTravaux;
+                SupportFragmentManager.BeginTransaction().Hide(montre).Commit();
+                showFragment(montre);
+            }
 
             FindViewById<Button>(Resource.Id.btnSynchro).Click += Synchro_Click;
             FindViewById<Button>(Resource.Id.btnParametres).Click += (sender, e) => StartActivity(new Intent(this, typeof(ParametresActivity)));
@@ -69,18 +82,18 @@ namespace Volcan
                 return;
             }
 
-            await synchro.PushInterventionsAsync();
-            await synchro.PushPhotosAsync();
-            await synchro.GetActivites();
-            await synchro.GetCategoryServices();
-            await synchro.GetServices();
-            await synchro.GetGammes();
-            await synchro.GetPaths();
-            await synchro.GetEngins();
-            await synchro.GetAgents();
-            await synchro.GetEquipes();
-            await synchro.GetCategoryParts();
-            await synchro.GetParts();
+            bool reussi = await synchro.PushInterventionsAsync();
+            reussi &= await synchro.PushPhotosAsync();
+            reussi &= await synchro.GetActivites();
+            reussi &= await synchro.GetCategoryServices();
+            reussi &= await synchro.GetServices();
+            reussi &= await synchro.GetGammes();
+            reussi &= await synchro.GetPaths();
+            reussi &= await synchro.GetEngins();
+            reussi &= await synchro.GetAgents();
+            reussi &= await synchro.GetEquipes();
+            reussi &= await synchro.GetCategoryParts();
+            reussi &= await synchro.GetParts();
 
             Location location = await Geolocation.GetLastKnownLocationAsync();
             if (location != null)
@@ -88,7 +101,7 @@ namespace Volcan
                 await synchro.getDirection(location.Latitude, location.Longitude, new Engin().GetListe().FindAll(engin => engin.geolocated));
             }
 
-            Toast.MakeText(this, "Synchronisation terminée", ToastLength.Long).Show();
+            Toast.MakeText(this, reussi ? "Synchronisation terminée" : "Synchronisation incomplète", ToastLength.Long).Show();
             showFragment(fragmentCourant);
         }
     }

@@ -15,6 +15,8 @@ namespace Volcan
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.activity_maintenance);
 
+            // Once re-created, the system has already made the fragments again from their arguments.
+            if (savedInstanceState != null) return;
             Maintenance maintenance = new Maintenance(Intent.GetIntExtra("maintenance_id", 0));
 
             SupportFragmentManager.BeginTransaction()

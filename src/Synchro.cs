@@ -48,7 +48,7 @@ namespace Volcan
             edit.PutString("username", this.username);
             edit.PutString("password", this.password);  
             edit.PutBoolean("check", this.check);
-            edit.PutString("date_sync", "");
+            edit.PutString("date_sync", this.date_sync);
             edit.PutString("error", this.error);
             edit.PutInt("team_id", this.team_id);
 
@@ -117,6 +117,7 @@ namespace Volcan
         private void initHttpClient()
         {
             parametres = new Params();
+            _client?.Dispose();
             HttpClientHandler handler = new HttpClientHandler
             {
                 AutomaticDecompression = System.Net.DecompressionMethods.GZip | System.Net.DecompressionMethods.Deflate
@@ -210,6 +211,7 @@ namespace Volcan
 					return (bool)returnVals["result"];
                         }catch(Exception)
                         {
+                            throw;
                         }
                     }
                 }
@@ -247,6 +249,7 @@ namespace Volcan
                 catch (Exception e)
                 {
                     Console.WriteLine(e.ToString());
+                    return false;
                 }
             }
 
@@ -274,7 +277,7 @@ namespace Volcan
                         entreeJournal.Save();
                     }
                 }
-                catch (Exception) { }
+                catch (Exception) { return false; }
             }
 
             return true;
@@ -296,7 +299,7 @@ namespace Volcan
                     new Prestation().Truncate();
                     new Prestation().SaveAll(content.ToList());
                 }
-                catch (Exception) { }
+                catch (Exception) { return false; }
             }
 
             return true;
@@ -319,7 +322,7 @@ namespace Volcan
                     new Gamme().SaveAll(content.ToList());
 
                 } 
-                catch (Exception) { }
+                catch (Exception) { return false; }
             }
 
             return true;
@@ -342,7 +345,7 @@ namespace Volcan
                     new Path().SaveAll(content.ToList());
 
                 }
-                catch (Exception) { }
+                catch (Exception) { return false; }
             }
 
             return true;
@@ -368,7 +371,7 @@ namespace Volcan
                         entreeJournal.Save();
                     }
                 }
-                catch (Exception) { }
+                catch (Exception) { return false; }
             }
 
             return true;
@@ -394,7 +397,7 @@ namespace Volcan
                         entreeJournal.Save();
                     }
                 }
-                catch (Exception) { }
+                catch (Exception) { return false; }
             }
 
             return true;
@@ -421,7 +424,7 @@ namespace Volcan
                         entreeJournal.Save();
                     }
                 }
-                catch (Exception) { }
+                catch (Exception) { return false; }
             }
 
             return true;
@@ -447,7 +450,7 @@ namespace Volcan
                         entreeJournal.Save();
                     }
                 }
-                catch (Exception) { }
+                catch (Exception) { return false; }
             }
 
             return true;
@@ -471,7 +474,7 @@ namespace Volcan
                     new Piece().SaveAll(content.ToList());
 
                 }
-                catch (Exception) { }
+                catch (Exception) { return false; }
             }
 
             return true;
@@ -527,7 +530,7 @@ namespace Volcan
         // Synchro mise a jour PushInterventions
         public async Task<bool> PushInterventionsAsync()
         {
-            bool ret = false;
+            bool ret = true;
 
             if (IsConnected)
             {
@@ -570,7 +573,7 @@ namespace Volcan
                         }
                         catch (Exception e)
                         {
-
+                            ret = false;
                         }
                     }
                     ret &= response.IsSuccessStatusCode;
@@ -583,7 +586,7 @@ namespace Volcan
         // Synchro mise a jour PushPhotos
         public async Task<bool> PushPhotosAsync()
         {
-            bool ret = false;
+            bool ret = true;
 
             if (IsConnected)
             {
@@ -596,7 +599,7 @@ namespace Volcan
                 foreach (Photo photo in photos)
                 {
                     // Prépare les datas a pousser
-                    var form = new MultipartFormDataContent();
+                    using var form = new MultipartFormDataContent();
                     form.Add(new StringContent(photo.type), "type");
                     form.Add(new StringContent(photo.intervention_id.ToString()), "intervention_id");
                     Java.IO.File fhPhoto = new Java.IO.File(photo.path);
@@ -618,7 +621,7 @@ namespace Volcan
                         }
                         ret &= response.IsSuccessStatusCode;
                     }
-                    catch (Exception) { }
+                    catch (Exception) { ret = false; }
                 }
             }
             return ret;

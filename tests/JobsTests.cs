@@ -53,6 +53,8 @@ namespace Volcan.Tests
             Assert.Contains("group: Élagage rue de Paris", screen);
             Assert.Contains("group: Tonte parc du Colorado", screen);
             Assert.DoesNotContain("Curage fossé chemin Vidot", screen);
+            device.Host.Rotate();
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(device.Screen(), "group: Élagage rue de Paris"));
             device.Tap("group: Élagage rue de Paris");
             Assert.Contains("child: Intervention", device.Screen());
 
@@ -75,6 +77,8 @@ namespace Volcan.Tests
             Assert.Contains("row: PM01 - Pelle mécanique", screen);
             Assert.Contains("row: Gravier 20/40 | 2 t", screen);
             Assert.Contains("row: Curage fossé | 120 ml", screen);
+            device.Host.Rotate();
+            Assert.Equal(screen, device.Screen());
 
             device.Host.Back();
             device.Host.Back();
@@ -94,6 +98,10 @@ namespace Volcan.Tests
             device.Tap("#btnDemarrer");
             device.Host.Gps(-20.88, 55.45);
             device.Tap("#btnPosition");
+            device.Screen();
+            string screen = device.Screen();
+            device.Host.Rotate();
+            Assert.Equal(screen, device.Screen());
             foreach (var section in new[] { "Prestations", "Engins", "Equipe", "Pieces" }) device.Tap("#btnValider" + section);
             device.Photo(0);
             device.Photo(0);
@@ -107,7 +115,7 @@ namespace Volcan.Tests
             device.Tap("#intsolde_mnt");
             device.Tap("button \"Valider\"");
 
-            string screen = device.Screen();
+            screen = device.Screen();
             Assert.Contains("#intinflate_End \"Fin\" [x]", screen);
             Assert.DoesNotContain("#intflate_close_button", screen);
             Intervention intervention = new Intervention().GetBySchedule(103);

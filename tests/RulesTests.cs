@@ -59,6 +59,9 @@ namespace Volcan.Tests
 
             device.Tap("#txtChefEquipe");
             device.Tap("row: Payet Marie-Claude");
+            device.Tap("#txtEquipeHeureDepart");
+            device.Type("#timePickerClock", "17:45");
+            device.Tap("button \"Valider\"");
             device.Tap("#txtEquipeDateArrivee");
             device.Type("#datePicker", "2026-12-14");
             device.Type("#timePickerClock", "07:30");
@@ -72,6 +75,7 @@ namespace Volcan.Tests
             Assert.Equal(2, intervention.team_leader_id);
             Assert.Equal(new DateTime(2026, 12, 14, 7, 30, 0), intervention.equipe_arrivee);
             Assert.Equal(TimeSpan.FromMinutes(45), intervention.equipe_trajet);
+            Assert.Equal(DateTime.Today.AddHours(17.75), intervention.equipe_depart);
             Assert.True(intervention.step_equipe);
         }
 
@@ -91,10 +95,13 @@ namespace Volcan.Tests
             device.Type("#SearchTV", "el-hau");
             Assert.DoesNotContain("row: EV-TON", device.Screen());
             device.Tap("row: EL-HAU - Abattage en hauteur");
-            device.Type("#PrestationQuantiteET", "3");
+            device.Type("#PrestationQuantiteET", "1,5");
             device.Tap("button \"Ok\"");
             device.Tap("button \"Annuler\"");
-            device.Tap("row: Abattage en hauteur | 3 u");
+            device.Tap("row: Abattage en hauteur | 1.5 u");
+            device.Type("#PrestationQuantiteET", "abc");
+            device.Tap("button \"Ok\"");
+            device.Tap("row: Abattage en hauteur | 1.5 u");
             device.Type("#PrestationQuantiteET", "2.5");
             device.Tap("button \"Ok\"");
             device.Tap("row: Élagage d'arbre");
@@ -177,6 +184,7 @@ namespace Volcan.Tests
             device.Host.Back();
             device.Tap("#btnSynchro");
 
+            Assert.Equal("Synchronisation terminée", device.Host.Toasts.Last());
             var pushed = Assert.Single(ServerApp.Store.Interventions);
             Assert.Equal(103, (int)pushed["schedule_id"]);
             Assert.Equal(4, ServerApp.Store.Photos.Count(p => p.intervention_id == (int)pushed["id"]));

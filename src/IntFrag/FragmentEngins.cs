@@ -38,14 +38,19 @@ namespace Volcan.IntFrag
 
         bool view_created;
 
+        public FragmentEngins() { }
+
         public FragmentEngins(int intervention_id)
         {
             int_id = intervention_id;
+            Arguments = new Bundle();
+            Arguments.PutInt("intervention_id", intervention_id);
         }
 
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            int_id = Arguments.GetInt("intervention_id");
 
 
         }

@@ -31,18 +31,24 @@ namespace Volcan.IntFrag
         private Button addAgent;
         private bool view_created = false;
 
+        public FragmentEquipe() { }
+
         /// <summary>
-        /// Only the id is kept here. The intervention itself is loaded from it each time the view
+        /// Only the id is kept here, also in the arguments that the system gives back when it
+        /// re-creates the fragment. The intervention itself is loaded from it each time the view
         /// is created or refreshed.
         /// </summary>
         public FragmentEquipe(int intervention_id)
         {
             int_id = intervention_id;
+            Arguments = new Bundle();
+            Arguments.PutInt("intervention_id", intervention_id);
         }
 
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            int_id = Arguments.GetInt("intervention_id");
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -164,6 +170,7 @@ namespace Volcan.IntFrag
                 // a date with hours 14 and minutes 5 gives 14:05 on that day.
                 mIntervention.equipe_depart = dateVal.DateTime.AddHours(timePicker.Hour).AddMinutes(timePicker.Minute);
                 equipeDateDepart.Text = mIntervention.equipe_depart.ToString("d");
+                equipeHeureDepart.Text = mIntervention.equipe_depart.ToString("HH:mm");
                 mIntervention.Save();
             });
 
@@ -192,7 +199,8 @@ namespace Volcan.IntFrag
 
             builder.SetPositiveButton("Valider", delegate {
                 // The stored day is kept and only the time of day is replaced. For example, 08:30
-                // on a given day becomes 17:45 on the same day.
+                // on a given day becomes 17:45 on the same day. With no day set yet, today is taken.
+                if (mIntervention.equipe_depart == DateTime.MinValue) mIntervention.equipe_depart = DateTime.Today;
                 mIntervention.equipe_depart = new DateTime(mIntervention.equipe_depart.Year,mIntervention.equipe_depart.Month,mIntervention.equipe_depart.Day).AddHours(timePicker.Hour).AddMinutes(timePicker.Minute);
                 equipeDateDepart.Text = mIntervention.equipe_depart.ToString("d");
                 equipeHeureDepart.Text = mIntervention.equipe_depart.ToString("HH:mm");
@@ -224,6 +232,7 @@ namespace Volcan.IntFrag
 
             builder.SetPositiveButton("Valider", delegate {
                 // The stored day is kept and only the time of day is replaced, as with departure.
+                if (mIntervention.equipe_arrivee == DateTime.MinValue) mIntervention.equipe_arrivee = DateTime.Today;
                 mIntervention.equipe_arrivee = new DateTime(mIntervention.equipe_arrivee.Year,mIntervention.equipe_arrivee.Month,mIntervention.equipe_arrivee.Day).AddHours(timePicker.Hour).AddMinutes(timePicker.Minute);
                 equipeDateArrivee.Text = mIntervention.equipe_arrivee.ToString("d");
                 equipeHeureArrivee.Text = mIntervention.equipe_arrivee.ToString("HH:mm");
@@ -262,6 +271,7 @@ namespace Volcan.IntFrag
                 // The new value is the chosen date plus the picked hours and minutes.
                 mIntervention.equipe_arrivee = dateVal.DateTime.AddHours(timePicker.Hour).AddMinutes(timePicker.Minute);
                 equipeDateArrivee.Text = mIntervention.equipe_arrivee.ToString("d");
+                equipeHeureArrivee.Text = mIntervention.equipe_arrivee.ToString("HH:mm");
                 mIntervention.Save();
             });
 

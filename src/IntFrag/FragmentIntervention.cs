@@ -28,14 +28,19 @@ namespace Volcan.IntFrag
 		private Button c_close;
 		private bool view_created= false;
 
+		public FragmentIntervention() { }
+
 		public FragmentIntervention(int intervention_id):	base()
 		{
 			this.int_id = intervention_id;
+			Arguments = new Bundle();
+			Arguments.PutInt("intervention_id", intervention_id);
 		}
 
 		public override void OnCreate(Bundle savedInstanceState)
 		{
 			base.OnCreate(savedInstanceState);
+			int_id = Arguments.GetInt("intervention_id");
 		}
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

@@ -31,15 +31,22 @@ namespace Volcan.IntFrag
 		private const int nb_photos_ap=2;
 		private bool view_created;
 
+		public FragmentPhotos() { }
+
 		public FragmentPhotos(int intervention_id, string _type):	base()
 		{
 			this.int_id = intervention_id;
 			type = _type;
+			Arguments = new Bundle();
+			Arguments.PutInt("intervention_id", intervention_id);
+			Arguments.PutString("type", _type);
 		}
 
 		public override void OnCreate(Bundle savedInstanceState)
 		{
 			base.OnCreate(savedInstanceState);
+			int_id = Arguments.GetInt("intervention_id");
+			type = Arguments.GetString("type");
 
 			// The pictures folder is made only when some app can take photos. TakeAPicture later
 			// points App._dir at another folder.

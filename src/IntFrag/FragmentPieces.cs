@@ -34,14 +34,19 @@ namespace Volcan.IntFrag
 
 		private int niv_id;
 
+		public FragmentPieces() { }
+
 		public FragmentPieces(int intervention_id):	base()
 		{
 			this.int_id = intervention_id;
+			Arguments = new Bundle();
+			Arguments.PutInt("intervention_id", intervention_id);
 		}
 
 		public override void OnCreate(Bundle savedInstanceState)
 		{
 			base.OnCreate(savedInstanceState);
+			int_id = Arguments.GetInt("intervention_id");
 
 		}
 

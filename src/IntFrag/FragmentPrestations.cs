@@ -39,15 +39,20 @@ namespace Volcan.IntFrag
         Button addPrestation;
         bool view_created;
 
+        public FragmentPrestations() { }
+
         public FragmentPrestations(int intervention_id)
         {
             int_id = intervention_id;
+            Arguments = new Bundle();
+            Arguments.PutInt("intervention_id", intervention_id);
         }
 
 
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            int_id = Arguments.GetInt("intervention_id");
         }
 
 
@@ -199,6 +204,8 @@ namespace Volcan.IntFrag
             prestationAddDialog.SetCancelable(true);
             prestationAddDialog.SetPositiveButton("Ok", delegate {
 
+                // The quantity takes a decimal comma or point; a line with no valid quantity is not added.
+                if (!double.TryParse(prestationAddQuantiteET.Text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out double quantite)) return;
                 // Same shape as the stored services entries, since the edit dialog reads
                 // service.name and service.unit.name from them.
                 JsonObject js_prestation = new JsonObject
@@ -206,7 +213,7 @@ namespace Volcan.IntFrag
                     ["designation"] = prestationAdded.name,
                     ["pu"] = prestationAdded.prix_vente,
                     ["service_id"] = prestationAdded.id.ToString(),
-                    ["quantity"] = double.Parse(prestationAddQuantiteET.Text),
+                    ["quantity"] = quantite,
                     ["service"] = new JsonObject
                     {
                         ["name"] = prestationAdded.name,
@@ -241,8 +248,9 @@ namespace Volcan.IntFrag
             // prestations_position is set by the last row click, before this dialog is shown.
             prestationDialog.SetPositiveButton("Ok", delegate {
 
-                // Invariant culture means "2.5" parses, while "2,5" does not parse as a decimal.
-                prestations[prestations_position]["quantity"] = double.Parse(quantiteET.Text, CultureInfo.InvariantCulture);
+                // "2.5" and "2,5" both give 2.5; a quantity that does not parse leaves the line as it was.
+                if (double.TryParse(quantiteET.Text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out double quantite))
+                    prestations[prestations_position]["quantity"] = quantite;
 
                 UpdateListePrestations();
 

@@ -15,15 +15,20 @@ namespace Volcan.MntFrag
 	{
 		private Maintenance mMaintenance;
 	
+		public FragmentGeneral() { }
+
 		public FragmentGeneral(Maintenance maintenance): base()
 		{
 			mMaintenance = maintenance;
+			Arguments = new Bundle();
+			Arguments.PutInt("maintenance_id", maintenance.id);
 		}
 
 
 		public override void OnCreate(Bundle savedInstanceState)
 		{
 			base.OnCreate(savedInstanceState);
+			mMaintenance = new Maintenance(Arguments.GetInt("maintenance_id"));
 		}
 
 

@@ -18,7 +18,7 @@ namespace AndroidX.Fragment.App
 		public FragmentActivity Activity { get; internal set; }
 		public Context Context => Activity;
 		public View View { get; internal set; }
-		public bool IsHidden { get; private set; }
+		public bool IsHidden { get; internal set; }
 		public virtual void OnCreate(Bundle savedInstanceState) { }
 		public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
 		public virtual void OnHiddenChanged(bool hidden) { }
@@ -49,13 +49,42 @@ namespace AndroidX.Fragment.App
 	{
 		FragmentManager fm;
 		public FragmentManager SupportFragmentManager => fm ??= new FragmentManager(this);
+		internal override void Created() => fm?.AttachRestored();
 	}
 
 	public class FragmentManager : Java.Lang.Object
 	{
 		internal readonly FragmentActivity a;
+		internal readonly List<(int container, Fragment fragment, string tag)> added = new();
 		internal FragmentManager(FragmentActivity a) => this.a = a;
 		public FragmentTransaction BeginTransaction() => new(this);
+		public Fragment FindFragmentById(int id) => added.LastOrDefault(f => f.container == id).fragment;
+		public Fragment FindFragmentByTag(string tag) => added.LastOrDefault(f => f.tag == tag).fragment;
+
+		/// <summary>What the system does to the fragments of a re-created activity: each is made again through its constructor without arguments, and given back its arguments and hidden state.</summary>
+		internal void Restore(FragmentManager old)
+		{
+			foreach (var (c, f, tag) in old.added)
+			{
+				var n = (Fragment)Activator.CreateInstance(f.GetType());
+				n.Arguments = f.Arguments;
+				n.IsHidden = f.IsHidden;
+				added.Add((c, n, tag));
+			}
+		}
+
+		internal void AttachRestored() => added.FindAll(f => f.fragment.Activity == null).ForEach(f => Attach(f.container, f.fragment));
+
+		internal void Attach(int containerViewId, Fragment fragment)
+		{
+			var c = a.FindViewById<ViewGroup>(containerViewId);
+			fragment.Activity = a;
+			fragment.OnCreate(null);
+			fragment.View = fragment.OnCreateView(LayoutInflater.From(a), c, null);
+			if (fragment.View == null) return;
+			c.AddView(fragment.View);
+			if (fragment.IsHidden) fragment.View.Visibility = ViewStates.Gone;
+		}
 	}
 
 	public class FragmentTransaction : Java.Lang.Object
@@ -73,17 +102,15 @@ namespace AndroidX.Fragment.App
 		public FragmentTransaction Hide(Fragment fragment) => Op(() => fragment.SetHidden(true));
 		public FragmentTransaction Show(Fragment fragment) => Op(() => fragment.SetHidden(false));
 
-		public FragmentTransaction Add(int containerViewId, Fragment fragment) => Op(() =>
+		public FragmentTransaction Add(int containerViewId, Fragment fragment, string tag = null) => Op(() =>
 		{
-			var c = m.a.FindViewById<ViewGroup>(containerViewId);
-			fragment.Activity = m.a;
-			fragment.OnCreate(null);
-			fragment.View = fragment.OnCreateView(LayoutInflater.From(m.a), c, null);
-			if (fragment.View != null) c.AddView(fragment.View);
+			m.added.Add((containerViewId, fragment, tag));
+			m.Attach(containerViewId, fragment);
 		});
 
 		public int Commit()
 		{
+			m.AttachRestored();
 			ops.ForEach(o => o());
 			return 0;
 		}

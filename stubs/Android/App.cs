@@ -40,13 +40,20 @@ namespace Android.App
 			LayoutInflater.From(this).Inflate(layoutResID, root, true);
 		}
 
-		internal void Create()
+		internal void Create(Bundle savedInstanceState = null)
 		{
-			OnCreate(null);
-			if (Host.Current.Top == this) OnResume();
+			OnCreate(savedInstanceState);
+			Created();
+			if (Host.Current.Top == this) Resume();
 		}
 
-		internal void Resume() => OnResume();
+		internal virtual void Created() { }
+
+		internal void Resume()
+		{
+			OnResume();
+			OnWindowFocusChanged(true);
+		}
 	}
 
 	public class AlertDialog : Java.Lang.Object

@@ -15,7 +15,9 @@ namespace Android.OS
 	{
 		readonly Dictionary<string, object> d = new();
 		public void PutInt(string key, int value) => d[key] = value;
-		public int GetInt(string key, int defaultValue) => d.TryGetValue(key, out var v) ? (int)v : defaultValue;
+		public void PutString(string key, string value) => d[key] = value;
+		public int GetInt(string key, int defaultValue = 0) => d.TryGetValue(key, out var v) ? (int)v : defaultValue;
+		public string GetString(string key) => d.TryGetValue(key, out var v) ? (string)v : null;
 	}
 
 	public enum BuildVersionCodes { O = 26, Q = 29 }

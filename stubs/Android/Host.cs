@@ -112,6 +112,18 @@ namespace StandIn
 			}
 		}
 
+		/// <summary>Turns the phone: the system re-creates the top activity and its fragments, then hands it the saved state.</summary>
+		public void Rotate() => Do(() =>
+		{
+			var old = (AndroidX.Fragment.App.FragmentActivity)Top;
+			var a = (AndroidX.Fragment.App.FragmentActivity)Activator.CreateInstance(old.GetType());
+			a.Intent = old.Intent;
+			a.SupportFragmentManager.Restore(old.SupportFragmentManager);
+			dialogs.RemoveAll(d => d.owner == old);
+			stack[^1] = a;
+			a.Create(new Android.OS.Bundle());
+		});
+
 		public void Gps(double lat, double lng) => loc = new Location(lat, lng);
 
 		public void Tap(int n) => Do(Target(n).tap ?? throw new InvalidOperationException(n + " cannot be tapped"));
