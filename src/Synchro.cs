@@ -117,7 +117,6 @@ namespace Volcan
         private void initHttpClient()
         {
             parametres = new Params();
-            _client?.Dispose();
             HttpClientHandler handler = new HttpClientHandler
             {
                 AutomaticDecompression = System.Net.DecompressionMethods.GZip | System.Net.DecompressionMethods.Deflate
