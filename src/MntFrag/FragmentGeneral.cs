@@ -28,7 +28,7 @@ namespace Volcan.MntFrag
 		public override void OnCreate(Bundle savedInstanceState)
 		{
 			base.OnCreate(savedInstanceState);
-			mMaintenance = new Maintenance(Arguments.GetInt("maintenance_id"));
+			mMaintenance ??= new Maintenance(Arguments.GetInt("maintenance_id"));
 		}
 
 
