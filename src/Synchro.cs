@@ -240,9 +240,9 @@ namespace Volcan
                     new Maintenance().Truncate();
                     new Activite().Truncate();
 
-                    foreach (Maintenance entreeJournal in content)
+                    foreach (Maintenance maintenance in content)
                     {
-                        entreeJournal.Save();
+                        maintenance.Save();
                     }
                 }
                 catch (Exception e)
@@ -271,9 +271,9 @@ namespace Volcan
 
                     new Categorie().Truncate();
 
-                    foreach (Categorie entreeJournal in content)
+                    foreach (Categorie categorie in content)
                     {
-                        entreeJournal.Save();
+                        categorie.Save();
                     }
                 }
                 catch (Exception) { return false; }
@@ -365,9 +365,9 @@ namespace Volcan
 
                     new Engin().Truncate();
 
-                    foreach (Engin entreeJournal in content)
+                    foreach (Engin engin in content)
                     {
-                        entreeJournal.Save();
+                        engin.Save();
                     }
                 }
                 catch (Exception) { return false; }
@@ -391,9 +391,9 @@ namespace Volcan
 
                     new Agent().Truncate();
 
-                    foreach (Agent entreeJournal in content)
+                    foreach (Agent agent in content)
                     {
-                        entreeJournal.Save();
+                        agent.Save();
                     }
                 }
                 catch (Exception) { return false; }
@@ -418,9 +418,9 @@ namespace Volcan
 
                     new Equipe().Truncate();
 
-                    foreach (Equipe entreeJournal in content)
+                    foreach (Equipe equipe in content)
                     {
-                        entreeJournal.Save();
+                        equipe.Save();
                     }
                 }
                 catch (Exception) { return false; }
@@ -444,9 +444,9 @@ namespace Volcan
 
                     new CatPiece().Truncate();
 
-                    foreach (CatPiece entreeJournal in content)
+                    foreach (CatPiece catPiece in content)
                     {
-                        entreeJournal.Save();
+                        catPiece.Save();
                     }
                 }
                 catch (Exception) { return false; }
@@ -498,8 +498,6 @@ namespace Volcan
                         httpWebRequest.ContentType = "text/xml";
                         httpWebRequest.Method = "POST";
                         httpWebRequest.AllowWriteStreamBuffering = true;
-
-                        UTF8Encoding encoding = new UTF8Encoding();
 
                         using (WebResponse response = await httpWebRequest.GetResponseAsync())
                         {
@@ -562,10 +560,10 @@ namespace Volcan
 
                                 intervention.Delete();
 
-                                Maintenance maintenace = new Maintenance(intervention.schedule_id);
-                                if(maintenace.id > 0)
+                                Maintenance maintenance = new Maintenance(intervention.schedule_id);
+                                if(maintenance.id > 0)
                                 {
-                                    maintenace.Delete();
+                                    maintenance.Delete();
                                 }
                                 
                             }
