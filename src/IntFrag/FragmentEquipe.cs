@@ -116,11 +116,11 @@ namespace Volcan.IntFrag
             // and leaves the value unchanged.
             builder.SetCancelable(false);
 
-            LayoutInflater inflater1 = (LayoutInflater)Context.GetSystemService(Context.LayoutInflaterService);
+            LayoutInflater inflater = (LayoutInflater)Context.GetSystemService(Context.LayoutInflaterService);
 
-            View view1 = inflater1.Inflate(Resource.Layout.dialog_time_clock, null, false);
+            View view = inflater.Inflate(Resource.Layout.dialog_time_clock, null, false);
 
-            TimePicker timePicker = view1.FindViewById<TimePicker>(Resource.Id.timePickerClock);
+            TimePicker timePicker = view.FindViewById<TimePicker>(Resource.Id.timePickerClock);
             timePicker.Hour = mIntervention.equipe_trajet.Hours;
             timePicker.Minute = mIntervention.equipe_trajet.Minutes;
             timePicker.SetIs24HourView(Java.Lang.Boolean.True);
@@ -137,7 +137,7 @@ namespace Volcan.IntFrag
                 mIntervention.Save();
              });
 
-            builder.SetView(view1);
+            builder.SetView(view);
             builder.Show();
         }
 
@@ -147,16 +147,16 @@ namespace Volcan.IntFrag
             builder.SetTitle("Horaire Départ");
             builder.SetCancelable(false);
 
-            LayoutInflater inflater1 = (LayoutInflater)Context.GetSystemService(Context.LayoutInflaterService);
+            LayoutInflater inflater = (LayoutInflater)Context.GetSystemService(Context.LayoutInflaterService);
 
-            View view1 = inflater1.Inflate(Resource.Layout.dialog_datepicker, null, false);
+            View view = inflater.Inflate(Resource.Layout.dialog_datepicker, null, false);
 
-            DatePicker dateVal = view1.FindViewById<DatePicker>(Resource.Id.datePicker);
+            DatePicker dateVal = view.FindViewById<DatePicker>(Resource.Id.datePicker);
             // When no departure is set, the picker starts on today's date at midnight. Because the
             // stored value is MinValue, the time picker below then reads 00:00.
             dateVal.DateTime = mIntervention.equipe_depart == DateTime.MinValue ? DateTime.Parse(DateTime.Now.ToString("d")) : mIntervention.equipe_depart;
 
-            TimePicker timePicker = view1.FindViewById<TimePicker>(Resource.Id.timePickerClock);
+            TimePicker timePicker = view.FindViewById<TimePicker>(Resource.Id.timePickerClock);
             timePicker.Hour = int.Parse(mIntervention.equipe_depart.ToString("HH"));
             timePicker.Minute = int.Parse(mIntervention.equipe_depart.ToString("mm"));
             timePicker.SetIs24HourView(Java.Lang.Boolean.True);
@@ -174,7 +174,7 @@ namespace Volcan.IntFrag
                 mIntervention.Save();
             });
 
-            builder.SetView(view1);
+            builder.SetView(view);
             builder.Show();
         }
 
@@ -184,11 +184,11 @@ namespace Volcan.IntFrag
             builder.SetTitle("Horaire Départ");
             builder.SetCancelable(false);
 
-            LayoutInflater inflater1 = (LayoutInflater)Context.GetSystemService(Context.LayoutInflaterService);
+            LayoutInflater inflater = (LayoutInflater)Context.GetSystemService(Context.LayoutInflaterService);
 
-            View view1 = inflater1.Inflate(Resource.Layout.dialog_time_clock, null, false);
+            View view = inflater.Inflate(Resource.Layout.dialog_time_clock, null, false);
 
-            TimePicker timePicker = view1.FindViewById<TimePicker>(Resource.Id.timePickerClock);
+            TimePicker timePicker = view.FindViewById<TimePicker>(Resource.Id.timePickerClock);
             timePicker.Hour = int.Parse(mIntervention.equipe_depart.ToString("HH"));
             timePicker.Minute = int.Parse(mIntervention.equipe_depart.ToString("mm"));
             timePicker.SetIs24HourView(Java.Lang.Boolean.True);
@@ -207,7 +207,7 @@ namespace Volcan.IntFrag
                 mIntervention.Save();
             });
 
-            builder.SetView(view1);
+            builder.SetView(view);
             builder.Show();
         }
 
@@ -217,11 +217,11 @@ namespace Volcan.IntFrag
             builder.SetTitle("Horaire Arriveé");
             builder.SetCancelable(false);
 
-            LayoutInflater inflater1 = (LayoutInflater)Context.GetSystemService(Context.LayoutInflaterService);
+            LayoutInflater inflater = (LayoutInflater)Context.GetSystemService(Context.LayoutInflaterService);
 
-            View view1 = inflater1.Inflate(Resource.Layout.dialog_time_clock, null, false);
+            View view = inflater.Inflate(Resource.Layout.dialog_time_clock, null, false);
 
-            TimePicker timePicker = view1.FindViewById<TimePicker>(Resource.Id.timePickerClock);
+            TimePicker timePicker = view.FindViewById<TimePicker>(Resource.Id.timePickerClock);
             timePicker.Hour = int.Parse(mIntervention.equipe_arrivee.ToString("HH"));
             timePicker.Minute = int.Parse(mIntervention.equipe_arrivee.ToString("mm"));
             timePicker.SetIs24HourView(Java.Lang.Boolean.True);
@@ -239,7 +239,7 @@ namespace Volcan.IntFrag
                 mIntervention.Save();
             });
 
-            builder.SetView(view1);
+            builder.SetView(view);
             builder.Show();
         }
 
@@ -249,16 +249,16 @@ namespace Volcan.IntFrag
             builder.SetTitle("Horaire Arrivée");
             builder.SetCancelable(false);
 
-            LayoutInflater inflater1 = (LayoutInflater)Context.GetSystemService(Context.LayoutInflaterService);
+            LayoutInflater inflater = (LayoutInflater)Context.GetSystemService(Context.LayoutInflaterService);
 
-            View view1 = inflater1.Inflate(Resource.Layout.dialog_datepicker, null, false);
+            View view = inflater.Inflate(Resource.Layout.dialog_datepicker, null, false);
 
-            DatePicker dateVal = view1.FindViewById<DatePicker>(Resource.Id.datePicker);
+            DatePicker dateVal = view.FindViewById<DatePicker>(Resource.Id.datePicker);
             // When no arrival is set, the picker starts on today's date at midnight, and the time
             // picker shows 00:00.
             dateVal.DateTime = mIntervention.equipe_arrivee == DateTime.MinValue ? DateTime.Parse(DateTime.Now.ToString("d")) : mIntervention.equipe_arrivee;
 
-            TimePicker timePicker = view1.FindViewById<TimePicker>(Resource.Id.timePickerClock);
+            TimePicker timePicker = view.FindViewById<TimePicker>(Resource.Id.timePickerClock);
             timePicker.Hour = int.Parse(mIntervention.equipe_arrivee.ToString("HH"));
             timePicker.Minute = int.Parse(mIntervention.equipe_arrivee.ToString("mm"));
             timePicker.SetIs24HourView(Java.Lang.Boolean.True);
@@ -275,7 +275,7 @@ namespace Volcan.IntFrag
                 mIntervention.Save();
             });
 
-            builder.SetView(view1);
+            builder.SetView(view);
             builder.Show();
         }
 
@@ -289,13 +289,13 @@ namespace Volcan.IntFrag
                 return;
             });
 
-            LayoutInflater inflater1 = (LayoutInflater)Context.GetSystemService(Context.LayoutInflaterService);
+            LayoutInflater inflater = (LayoutInflater)Context.GetSystemService(Context.LayoutInflaterService);
 
-            View view1 = inflater1.Inflate(Resource.Layout.dialog_listagent, null, false);
-            ListView ListeAgentsAddLV = view1.FindViewById<ListView>(Resource.Id.comboagentList);
+            View view = inflater.Inflate(Resource.Layout.dialog_listagent, null, false);
+            ListView ListeAgentsAddLV = view.FindViewById<ListView>(Resource.Id.comboagentList);
             ListeAgentsAddLV.Adapter = new listeSearchAgentAdapter(Android.App.Application.Context, new Agent().GetListe());
             ListeAgentsAddLV.ItemClick += ListeAgentsAddLV_ItemClick;
-            builder.SetView(view1);
+            builder.SetView(view);
             // The dialog is kept so the item click handler can close it after an agent is added.
             _agentAddDialog = builder.Show();
         }
@@ -364,13 +364,13 @@ namespace Volcan.IntFrag
                 return;
             });
 
-            LayoutInflater inflater1 = (LayoutInflater)Context.GetSystemService(Context.LayoutInflaterService);
+            LayoutInflater inflater = (LayoutInflater)Context.GetSystemService(Context.LayoutInflaterService);
 
-            View view1 = inflater1.Inflate(Resource.Layout.dialog_listagent, null, false);
-            ListView ListeAgentsLV = view1.FindViewById<ListView>(Resource.Id.comboagentList);
+            View view = inflater.Inflate(Resource.Layout.dialog_listagent, null, false);
+            ListView ListeAgentsLV = view.FindViewById<ListView>(Resource.Id.comboagentList);
             ListeAgentsLV.Adapter = new listeSearchAgentAdapter(Android.App.Application.Context, new Agent().GetListe());
             ListeAgentsLV.ItemClick += ChefEquipeLV_ItemClick;
-            builder.SetView(view1);
+            builder.SetView(view);
             // The dialog is kept so the leader selection can close it.
             _chefEquipeDialog = builder.Show();
         }
@@ -397,13 +397,13 @@ namespace Volcan.IntFrag
                 return;
             });
 
-            LayoutInflater inflater1 = (LayoutInflater)Context.GetSystemService(Context.LayoutInflaterService);
+            LayoutInflater inflater = (LayoutInflater)Context.GetSystemService(Context.LayoutInflaterService);
 
-            View view1 = inflater1.Inflate(Resource.Layout.dialog_equipes, null, false);
-            EquipeLV = view1.FindViewById<ListView>(Resource.Id.comboequipeList);
+            View view = inflater.Inflate(Resource.Layout.dialog_equipes, null, false);
+            EquipeLV = view.FindViewById<ListView>(Resource.Id.comboequipeList);
             EquipeLV.Adapter = new listeEquipesAdapter(Android.App.Application.Context, new Equipe().GetListe());
             EquipeLV.ItemClick += EquipeLV_ItemClick;
-            builder.SetView(view1);
+            builder.SetView(view);
             // The dialog is kept so the team selection can close it.
             _equipeDialog = builder.Show();
         }

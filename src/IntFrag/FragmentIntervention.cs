@@ -76,10 +76,10 @@ namespace Volcan.IntFrag
 		{
 			Intervention mIntervention = new Intervention(int_id);
 
-			Android.App.AlertDialog.Builder builder2;
-			builder2 = new Android.App.AlertDialog.Builder(Context);
-			builder2.SetTitle("Solder l'intervention");
-			builder2.SetCancelable(false);
+			Android.App.AlertDialog.Builder builder;
+			builder = new Android.App.AlertDialog.Builder(Context);
+			builder.SetTitle("Solder l'intervention");
+			builder.SetCancelable(false);
 
 			LayoutInflater layoutInflater = (LayoutInflater)Context.GetSystemService(Android.Content.Context.LayoutInflaterService);
 			View view = layoutInflater.Inflate(Resource.Layout.int_to_solde, null, false);
@@ -97,11 +97,11 @@ namespace Volcan.IntFrag
 				solde_evt.Checked = !solde_evt.Checked;
 			};
 
-			builder2.SetNegativeButton("Annuler", delegate (object see, Android.Content.DialogClickEventArgs ess) {
+			builder.SetNegativeButton("Annuler", delegate (object see, Android.Content.DialogClickEventArgs ess) {
 
 			});
 
-			builder2.SetPositiveButton("Valider", delegate (object see, Android.Content.DialogClickEventArgs ess) {
+			builder.SetPositiveButton("Valider", delegate (object see, Android.Content.DialogClickEventArgs ess) {
 
 				// Arrival and departure times left unset (MinValue) default to the start and end
 				// times. date_start.Value throws if the start date was never set.
@@ -118,9 +118,9 @@ namespace Volcan.IntFrag
 
 
 			});
-			builder2.SetView(view);
+			builder.SetView(view);
 
-			builder2.Show();
+			builder.Show();
 		}
 
 		public void updateView()

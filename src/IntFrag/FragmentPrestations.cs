@@ -72,21 +72,21 @@ namespace Volcan.IntFrag
             createDialogSearchPrestation();
             createDialogAddPrestation();
 
-            View recu = inflater.Inflate(Resource.Layout.int_prestation, container, false);
+            View view = inflater.Inflate(Resource.Layout.int_prestation, container, false);
 
-            prestationLV = recu.FindViewById<ListView>(Resource.Id.prestationLV);
+            prestationLV = view.FindViewById<ListView>(Resource.Id.prestationLV);
             prestationLV.ItemClick += PrestationLV_ItemClick;
             // This runs before updateView has reloaded the job, so the current array is saved once
             // on every view creation.
             UpdateListePrestations();
 
-            addPrestation = recu.FindViewById<Button>(Resource.Id.addPrestation);
+            addPrestation = view.FindViewById<Button>(Resource.Id.addPrestation);
             addPrestation.Click += AddPrestation_Click;
 
             // Lets updateView skip its work until the buttons and list exist.
             view_created = true;
 
-            return recu;
+            return view;
         }
 
         void AddPrestation_Click(object sender, EventArgs e)
