@@ -49,8 +49,8 @@ namespace Volcan
             {
                 int activite_id = Arguments.GetInt("activite_id", -1);
 
-                Maintenance travau = new Maintenance();
-                List<Maintenance> listeTravaux = travau.GetListe(activite_id);
+                Maintenance travail = new Maintenance();
+                List<Maintenance> listeTravaux = travail.GetListe(activite_id);
 
                 listeTravauxAdapter aa = new listeTravauxAdapter(Application.Context.ApplicationContext, listeTravaux);
 

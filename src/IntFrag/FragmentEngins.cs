@@ -5,7 +5,6 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.Fragment.App;
 
-using Json = System.Json;
 using System.Json;
 using Android.Text;
 using Android.App;

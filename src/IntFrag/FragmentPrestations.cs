@@ -6,7 +6,6 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.Fragment.App;
 
-using Json = System.Json;
 using System.Json;
 using Android.Text;
 using Android.App;
@@ -21,7 +20,7 @@ namespace Volcan.IntFrag
     {
         Intervention mIntervention;
         int int_id;
-        Json.JsonArray prestations;
+        JsonArray prestations;
         ListView prestationLV, prestationSearchLV;
         AlertDialog.Builder prestationDialog, prestationSearchDialog, prestationAddDialog;
 
